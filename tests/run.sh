@@ -40,7 +40,7 @@ test_uninstall_without_msiexec() {
 
 for t in remove_runs_msiexec remove_without_msiexec uninstall_ok uninstall_cancel uninstall_without_msiexec; do
   pid=
-  if test_$t; then passed=$((passed + 1)); echo "ok   $t"; else failed=$((failed + 1)); echo "FAIL $t"; cat "$out"; fi
+  if test_$t; then passed=$((passed + 1)); echo "ok   $t"; else failed=$((failed + 1)); echo "FAIL $t"; cat "$out"; echo; fi
   [ -z "$pid" ] || { kill $pid 2>/dev/null; wait $pid 2>/dev/null; }
 done
 echo "$passed passed, $failed failed"
