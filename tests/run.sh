@@ -37,8 +37,13 @@ test_uninstall_without_msiexec() {
   timeout 60 mono $uninstall >"$out" 2>&1 & pid=$!
   id=$(window '^Uninstall ') && xdotool key --window "$id" Return && window '^Failed to Uninstall$' >/dev/null
 }
+test_uninstall_msiexec_fails() {
+  MSIEXEC_EXIT=1605 PATH=$stubs:$PATH timeout 60 mono $uninstall >"$out" 2>&1 & pid=$!
+  id=$(window '^Uninstall ') && xdotool key --window "$id" Return && window '^Failed to Uninstall$' >/dev/null
+}
 
-for t in remove_runs_msiexec remove_without_msiexec uninstall_ok uninstall_cancel uninstall_without_msiexec; do
+for t in remove_runs_msiexec remove_without_msiexec uninstall_ok uninstall_cancel uninstall_without_msiexec \
+  uninstall_msiexec_fails; do
   pid=
   if test_$t; then passed=$((passed + 1)); echo "ok   $t"; else failed=$((failed + 1)); echo "FAIL $t"; cat "$out"; echo; fi
   [ -z "$pid" ] || { kill $pid 2>/dev/null; wait $pid 2>/dev/null; }

@@ -26,9 +26,13 @@ namespace Uninstall
                     // progress bar, with no prompts.
                     uninstall.StartInfo.Arguments = "/x{2FADA641-50FA-4ED6-8513-1734900F0581} /passive";
                     uninstall.Start();
-                    // The exit code is not read, so this message appears whenever starting and
-                    // waiting throw nothing.
                     uninstall.WaitForExit();
+                    // 0 is success, and 3010 and 1641 are success with a restart needed or begun;
+                    // any other code (1602 cancelled, 1605 not installed, ...) means nothing was removed.
+                    if (uninstall.ExitCode != 0 && uninstall.ExitCode != 3010 && uninstall.ExitCode != 1641)
+                    {
+                        throw new Exception("MsiExec exited with code " + uninstall.ExitCode);
+                    }
                     MessageBox.Show("Vapulator V2.0.2 Uninstalled successfully, Good bye!", "Successfully Uninstalled", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch
