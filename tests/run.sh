@@ -2,9 +2,9 @@
 # Builds both programs and tests them: RemovePreviousVersions as a console program, Uninstall on an
 # Xvfb display of its own, its dialogs answered with xdotool as a person would.
 cd "$(dirname "$0")/.." || exit 1
-dotnet build -nologo -v q 001_RemovePreviousVersions && dotnet build -nologo -v q 002_Uninstall || exit 1
-remove=001_RemovePreviousVersions/bin/Debug/net48/RemovePreviousVersions.exe
-uninstall=002_Uninstall/bin/Debug/net48/Uninstall.exe
+dotnet build -nologo -v q RemovePreviousVersions && dotnet build -nologo -v q Uninstall || exit 1
+remove=RemovePreviousVersions/bin/Debug/net48/RemovePreviousVersions.exe
+uninstall=Uninstall/bin/Debug/net48/Uninstall.exe
 stubs=$PWD/stubs out=$(mktemp) passed=0 failed=0
 exec 3< <(exec Xvfb -displayfd 1 -nolisten tcp 2>/dev/null); xvfb=$!
 trap 'kill $xvfb; rm -f "$out"' EXIT
